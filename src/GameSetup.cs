@@ -293,9 +293,9 @@ public class GameSetup : MonoBehaviour {
             successDialogue.SetActive(true);
 			MoPubAds.showAd (MoPubAds._interstitialOnGpEndId);
 
-			if (PlayerPrefs.GetInt ("LevelOpen") < Application.loadedLevel) 
+			if (PlayerPrefs.GetInt ("LevelOpen") < Application.loadedLevel - 1) 
 			{
-				PlayerPrefs.SetInt ("LevelOpen", Application.loadedLevel);
+				PlayerPrefs.SetInt ("LevelOpen", Application.loadedLevel - 1);
 			}
         }
     }

@@ -134,11 +134,12 @@ public class LevelSelection : MonoBehaviour {
 
 	public void gunSelection()
 	{
-		Application.LoadLevel (3);
+		Application.LoadLevel (2);
 	}
 
 	public void PurchaseYes(string appPurchaseKey)
 	{
+		InAppBilling.Purchase (appPurchaseKey, PurchaseSuccessful);
 	}
 
 	public void PurchaseSuccessful(string id)

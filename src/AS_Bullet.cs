@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AS_Bullet : MonoBehaviour {
+	public static bool isSlowMotion;
+	public static bool isCivilianKilled;
+}

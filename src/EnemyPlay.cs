@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class EnemyPlay : MonoBehaviour {
+	public static bool isFirstShoot;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class GunsSelection : MonoBehaviour {
+	public static int gunSelectCount;
+}

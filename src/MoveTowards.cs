@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class MoveTowards : MonoBehaviour {
+	public static int enemyEscapeCount;
+}
