@@ -72,11 +72,13 @@ public static class Host {
 	{
 		Console.WriteLine ("scene: " + Application.loadedLevelName);
 		foreach (var o in GameObject.scene.Where (o => o.activeSelf)) {
-			string text = o.GetComponent<Text> () ? o.GetComponent<Text> ().text : o.GetComponent<TextMesh> () ? o.GetComponent<TextMesh> ().text : null;
-			if (o.GetComponent<Image> ()) {
-				text = "fill " + o.GetComponent<Image> ().fillAmount;
-			} else if (o.GetComponent<Button> ()) {
-				text = o.GetComponent<Button> ().interactable ? "interactable" : "not interactable";
+			string text = o.GetComponent<Text> ()?.text ?? o.GetComponent<TextMesh> ()?.text;
+			var image = o.GetComponent<Image> ();
+			var button = o.GetComponent<Button> ();
+			if (image) {
+				text = "fill " + image.fillAmount;
+			} else if (button) {
+				text = button.interactable ? "interactable" : "not interactable";
 			}
 			Console.WriteLine ("  " + o.name + (text != null ? ": " + text : ""));
 		}

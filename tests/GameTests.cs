@@ -35,7 +35,7 @@ public class GameTests {
 
 	static bool Shown (string name) { return Get (name).activeSelf; }
 
-	static string TextOf (string name) { return Get (name).GetComponent<Text> () ? Get (name).GetComponent<Text> ().text : Get (name).GetComponent<TextMesh> ().text; }
+	static string TextOf (string name) { return Get (name).GetComponent<Text> ()?.text ?? Get (name).GetComponent<TextMesh> ()?.text; }
 
 	static int Pref (string key) { return PlayerPrefs.GetInt (key); }
 
