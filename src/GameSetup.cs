@@ -258,15 +258,12 @@ public class GameSetup : MonoBehaviour {
 					gameOverDialogue.SetActive (true);
 					if (isDead) 
 					{
-						string tmep_txt = "You are dead!";
-						_failText.text = tmep_txt.ToString ();
+						_failText.text = "You are dead!";
 					} else if (AS_Bullet.isCivilianKilled) 
 					{
-						string tmep_txt = "You have killed an civilian!";
-						_failText.text = tmep_txt.ToString ();
+						_failText.text = "You have killed an civilian!";
 					} else {
-						string tmep_txt = "The Target has Escaped!";
-						_failText.text = tmep_txt.ToString ();
+						_failText.text = "The Target has Escaped!";
 					}
 				} else if (timePassed <= 0) 
 				{				
