@@ -1,4 +1,4 @@
-// One short test a job: each loads scenes through the host's build settings and layouts and drives the scripts
+// Each test loads scenes through the host's build settings and layouts and drives the scripts
 // as the host does (a click calls the method, frames run, a set stands for a gameplay event).
 using System;
 using System.IO;
